@@ -9,6 +9,7 @@ namespace LorlaVik
         Incremental,
         Cumulative,
         DisplayCumulative,
+        AllDefault,
 
     }
 }

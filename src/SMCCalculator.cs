@@ -68,10 +68,10 @@ namespace LorlaVik
                 double G;
 
                 int n = IncludedCount;
-                // Below two readings n is forced to 3 so the lookup still finds key 1. The tables
+                // Below three readings n is forced to 3 so the lookup still finds key 1. The tables
                 // only hold keys 1 to 9, so more than 11 included readings throws
                 // KeyNotFoundException.
-                if (n <= 1)
+                if (n < 3)
                     n = 3;
 
                 // The first reading decides the table for all readings; every SMCData built in one
@@ -299,7 +299,7 @@ namespace LorlaVik
             {
                 for (int j = 0; j < _data[0].ValueCount; j++)
                 {
-                    SpectralToleranceType type = (_data[0].IsSpectral) ? SpectralToleranceType.Angular : SpectralToleranceType.Texture;
+                    SpectralToleranceType type = (_data[0].IsSpectral) ? SpectralToleranceType.SPECTRAL : SpectralToleranceType.TEXTURE;
                     Angle RequiredAngle = _summation.Keys[i];
                     
                     // Throws NullReferenceException if no tolerance is configured for this type
@@ -335,7 +335,7 @@ namespace LorlaVik
             {
                 for (int j = 0; j < _data[0].ValueCount; j++)
                 {
-                    SpectralToleranceType type = (_data[0].IsSpectral) ? SpectralToleranceType.Angular : SpectralToleranceType.Texture;
+                    SpectralToleranceType type = (_data[0].IsSpectral) ? SpectralToleranceType.SPECTRAL : SpectralToleranceType.TEXTURE;
                     double tol = _tolerances.FirstOrDefault(x => x.Type == type && x.Angle == _summation.Keys[i]).Tolerance;
                     if (_summation[_summation.Keys[i]][j].Range > tol)
                     {
@@ -566,7 +566,7 @@ namespace LorlaVik
             // does.
             if (max <= _data[0].ValueCount * 0.1)
             {
-                return CalculateSMC(ref tryAgain);
+                return BypassGrubbsTest(ref tryAgain);
             }
             else if (IncludedCount > 3)
             {

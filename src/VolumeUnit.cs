@@ -13,6 +13,7 @@ namespace LorlaVik
         Liters,
         Milliliters,
         Dash,
-        OuncesAndIncrements
+        OuncesAndIncrements,
+        Each
     }
 }

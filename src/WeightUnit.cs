@@ -5,6 +5,7 @@ namespace LorlaVik
     /// </summary>
     public enum WeightUnit
     {
+        Each = -1,
         Unknown = 0,
         Grams = 1,
         Parts = 2,
