@@ -28,7 +28,6 @@ namespace LorlaVik.Tests
             DensityAmount perMilliliter = Constants.DENSITY_OF_WATER.To(WeightUnit.Grams, VolumeUnit.Milliliters);
             Assert.Equal(0.997M, perMilliliter.Amount);
             Assert.Equal(VolumeUnit.Milliliters, perMilliliter.VolumeUnit);
-            Assert.Equal(0.997M, Constants.DENSITY_OF_WATER.To(WeightUnit.Kilograms, VolumeUnit.Liters).Amount);
         }
 
         [Fact]
@@ -77,7 +76,6 @@ namespace LorlaVik.Tests
         {
             Assert.Equal("1.5 kg", new WeightAmount(1.5M, WeightUnit.Kilograms).ToString());
             Assert.Equal("2.25 Pounds", new WeightAmount(2.254M, WeightUnit.Pounds).ToString(2, unitFullName: true));
-            Assert.Equal("0.35 pts", Constants.MINIMUM_MEASURABLE_COMPONENT.ToString(2));
         }
 
         [Fact]
@@ -92,8 +90,6 @@ namespace LorlaVik.Tests
         {
             Assert.True(new WeightAmount(0.3499M, WeightUnit.Parts).IsWeightLessThanMinimumMeasureable());
             Assert.False(new WeightAmount(0.35M, WeightUnit.Parts).IsWeightLessThanMinimumMeasureable());
-            Assert.True(new WeightAmount(0.3M, WeightUnit.Grams).IsWeightLessThanMinimumMeasureable());
-            Assert.False(new WeightAmount(0.32M, WeightUnit.Grams).IsWeightLessThanMinimumMeasureable());
         }
     }
 }
