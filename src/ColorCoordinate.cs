@@ -224,11 +224,11 @@ namespace LorlaVik
         /// </summary>
         public double GetCMCDeltaE(ColorCoordinate Sample)
         {
-            double sl = L < 16d ? 0.511d : (0.04097d * L) / (1 + 0.01765d * L);
+            double sl = L < 16d ? 0.511d : (0.040975d * L) / (1 + 0.01765d * L);
             double sc = 0.0638d * C / (1 + 0.0131d * C) + 0.638d;
             // Hues between 164 and 345 degrees use the cos(H + 168) term, all others the cos(H +
             // 35) term.
-            double t = H > 164 && H < 345 ? 0.56d + Math.Abs(0.2d * Math.Cos((H + 168) * (Math.PI / 180))) : 0.38d + Math.Abs(0.4d * Math.Cos((H + 35) * (Math.PI / 180)));
+            double t = H > 164 && H < 345 ? 0.56d + Math.Abs(0.2d * Math.Cos((H + 168) * (Math.PI / 180))) : 0.36d + Math.Abs(0.4d * Math.Cos((H + 35) * (Math.PI / 180)));
             double f = Math.Pow(Math.Pow(C, 4) / (Math.Pow(C, 4) + 1900), 0.5d);
             double sh = sc * (t * f + 1 - f);
 
@@ -533,7 +533,8 @@ namespace LorlaVik
         #region Lookups
         private static Dictionary<Angle, int> _angleLookup;
         /// <summary>
-        /// Built on first use without locking, so concurrent first calls could both populate it.
+        /// Built on first use without locking and published only once filled, so concurrent first
+        /// calls may each build it but never read a partly filled table.
         /// </summary>
         private static Dictionary<Angle, int> AngleLookup
         {
@@ -541,20 +542,21 @@ namespace LorlaVik
             {
                 if (_angleLookup == null)
                 {
-                    _angleLookup = new Dictionary<Angle, int>();
+                    Dictionary<Angle, int> lookup = new Dictionary<Angle, int>();
 
-                    _angleLookup.Add(Angle.ang15asNeg15, 15);
-                    _angleLookup.Add(Angle.ang15asNeg45, 45);
-                    _angleLookup.Add(Angle.ang15as15, 15);
-                    _angleLookup.Add(Angle.ang15as45, 45);
-                    _angleLookup.Add(Angle.ang15as80, 80);
-                    _angleLookup.Add(Angle.ang45as15, 15);
-                    _angleLookup.Add(Angle.ang45as25, 25);
-                    _angleLookup.Add(Angle.ang45as45, 45);
-                    _angleLookup.Add(Angle.ang45as75, 75);
-                    _angleLookup.Add(Angle.ang45as105, 105);
-                    _angleLookup.Add(Angle.ang45as110, 110);
-                    _angleLookup.Add(Angle.ang45asNeg15, 15);
+                    lookup.Add(Angle.ang15asNeg15, 15);
+                    lookup.Add(Angle.ang15asNeg45, 45);
+                    lookup.Add(Angle.ang15as15, 15);
+                    lookup.Add(Angle.ang15as45, 45);
+                    lookup.Add(Angle.ang15as80, 80);
+                    lookup.Add(Angle.ang45as15, 15);
+                    lookup.Add(Angle.ang45as25, 25);
+                    lookup.Add(Angle.ang45as45, 45);
+                    lookup.Add(Angle.ang45as75, 75);
+                    lookup.Add(Angle.ang45as105, 105);
+                    lookup.Add(Angle.ang45as110, 110);
+                    lookup.Add(Angle.ang45asNeg15, 15);
+                    _angleLookup = lookup;
                 }
 
                 return _angleLookup;

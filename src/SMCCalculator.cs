@@ -510,7 +510,7 @@ namespace LorlaVik
         /// <summary>
         /// Scores, per cell, a reading that sits alone at either end of the sorted values by more
         /// than cullAmt. The top scorer is dropped if its score exceeds 10% of the value count.
-        /// Indexing down to Keys[2] needs at least three included readings.
+        /// With two included readings only the lowest and highest value are tested.
         /// </summary>
         public object CullBasedOnRange(ref bool tryAgain)
         {
@@ -536,13 +536,13 @@ namespace LorlaVik
                     {
                         out1[SortedValues.Values[IncludedCount - 1]]++;
                     }
-                    else if (Math.Abs(SortedValues.Keys[0] - SortedValues.Keys[2]) > cullAmt ||
-                        Math.Abs(SortedValues.Keys[1] - SortedValues.Keys[2]) > cullAmt)
+                    else if (IncludedCount > 2 && (Math.Abs(SortedValues.Keys[0] - SortedValues.Keys[2]) > cullAmt ||
+                        Math.Abs(SortedValues.Keys[1] - SortedValues.Keys[2]) > cullAmt))
                     {
                         out1[SortedValues.Values[0]]++;
                     }
-                    else if (Math.Abs(SortedValues.Keys[IncludedCount - 1] - SortedValues.Keys[IncludedCount - 3]) > cullAmt ||
-                        Math.Abs(SortedValues.Keys[IncludedCount - 2] - SortedValues.Keys[IncludedCount - 3]) > cullAmt)
+                    else if (IncludedCount > 2 && (Math.Abs(SortedValues.Keys[IncludedCount - 1] - SortedValues.Keys[IncludedCount - 3]) > cullAmt ||
+                        Math.Abs(SortedValues.Keys[IncludedCount - 2] - SortedValues.Keys[IncludedCount - 3]) > cullAmt))
                     {
                         out1[SortedValues.Values[IncludedCount - 1]]++;
                     }

@@ -63,6 +63,7 @@ namespace LorlaVik.Tests
             Assert.Equal(2.0425, Lab(50, 2.6772, -79.7751).GetCIE2000DeltaE(Lab(50, 0, -82.7485)), 4);
             Assert.Equal(5, Lab(50, 0, 0).GetCIE1976DeltaE(Lab(53, 4, 0)), 9);
             Assert.Equal(2.440, Lab(50, -20, -30).GetCMCDeltaE(Lab(52, -22, -27)), 3);
+            Assert.Equal(4.306, Lab(50, 20, 30).GetCMCDeltaE(Lab(52, 22, 27)), 3);
         }
 
         [Fact]

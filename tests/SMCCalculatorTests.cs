@@ -115,6 +115,13 @@ namespace LorlaVik.Tests
             Assert.False(tryAgain);
             Assert.Equal(0.601, merged.Spectral[Angle.ang45as45].ReflectanceMeasured[0], 9);
             Assert.Equal(readings[0].Texture[Angle.ang15as15].SparkleIntensity, merged.Texture[Angle.ang15as15].SparkleIntensity);
+
+            // Sparkle intensity spreads past the texture tolerance while the other values match.
+            readings[1] = Reading("SN1", i => 0.6 - 0.015 * i, null, new TextureValue(5, 6, 1, 2, 50, 3, 4));
+            merged = Merge(readings, 0.01, out tryAgain);
+
+            Assert.True(tryAgain);
+            Assert.Equal(40, merged.Texture[Angle.ang15as15].SparkleIntensity);
         }
 
         [Fact]
