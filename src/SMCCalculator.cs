@@ -110,31 +110,31 @@ namespace LorlaVik
                     }
                     G = _criticalValueTexture[n - 2];
                 }
-                return (((double)n - 1) / Math.Sqrt(n)) * Math.Sqrt(Math.Pow(G, 2) / (n - 2 + Math.Pow(G, 2)));
+                return ((n - 1) / Math.Sqrt(n)) * Math.Sqrt(Math.Pow(G, 2) / (n - 2 + Math.Pow(G, 2)));
             }
         }
 
         private double GetMedianReflectance(Angle angle, int itemIndex)
         {
-            List<double> temp = new List<double>();
+            List<double> values = new List<double>();
             
             for (int r = 0; r < _data.Count; r++)
             {
                 if (_data[r].IsIncluded)
                 {
-                    temp.Add(_data[r].GetSMCValue(angle, itemIndex));
+                    values.Add(_data[r].GetSMCValue(angle, itemIndex));
                 }
             }
-            temp.Sort();
+            values.Sort();
             double retVal;
             // An even count averages the two middle values, so four values 1, 2, 3, 9 give 2.5.
-            if (temp.Count % 2 == 0)
+            if (values.Count % 2 == 0)
             {
-                retVal = (temp[(temp.Count / 2) - 1] + temp[temp.Count / 2]) / 2;
+                retVal = (values[(values.Count / 2) - 1] + values[values.Count / 2]) / 2;
             }
             else
             {
-                retVal = temp[temp.Count / 2];
+                retVal = values[values.Count / 2];
             }
             return retVal;
         }
@@ -145,17 +145,17 @@ namespace LorlaVik
         /// </summary>
         private double GetStandardDeviation(Angle angle, int itemIndex)
         {
-            double SDV = 0;
-            double Av = GetMedianReflectance(angle,  itemIndex);
+            double sumOfSquares = 0;
+            double median = GetMedianReflectance(angle,  itemIndex);
 
             for (int r = 0; r < _data.Count; r++)
             {
                 if (_data[r].IsIncluded)
                 {
-                    SDV += Math.Pow(_data[r].GetSMCValue(angle, itemIndex) - Av, 2);
+                    sumOfSquares += Math.Pow(_data[r].GetSMCValue(angle, itemIndex) - median, 2);
                 }
             }
-            return Math.Sqrt(SDV / IncludedCount);
+            return Math.Sqrt(sumOfSquares / IncludedCount);
         }
 
 
@@ -250,10 +250,10 @@ namespace LorlaVik
             SMCData furthestData = _data[0];
             for (int i = 0; i < _data.Count; i++)
             {
-                int oc = _data[i].GetOutlierCount(CriticalValue, _summation);
-                if (oc > count)
+                int outlierCount = _data[i].GetOutlierCount(CriticalValue, _summation);
+                if (outlierCount > count)
                 {
-                    count = oc;
+                    count = outlierCount;
                     furthestData = _data[i];
                 }
             }
@@ -267,7 +267,7 @@ namespace LorlaVik
                 bypassAmt = .1M;
             }
 
-            if ((decimal)count <= bypassAmt * (decimal)furthestData.Angles.Count * (decimal)_data[0].ValueCount)
+            if (count <= bypassAmt * furthestData.Angles.Count * _data[0].ValueCount)
             {
                 return CalculateSMC(ref tryAgain);
             }
@@ -404,12 +404,12 @@ namespace LorlaVik
                 }
 
                 // This builds a diagnostic text that is never returned.
-                System.Text.StringBuilder sb = new System.Text.StringBuilder();
+                StringBuilder sb = new StringBuilder();
 
                 for (int c = 0; c < _summation.Count; c++)
                 {
                     double val = double.MaxValue;
-                    SMCData temp = null;
+                    SMCData closest = null;
 
                     for (int i = 0; i < _data.Count; i++)
                     {
@@ -419,17 +419,17 @@ namespace LorlaVik
                             if (_data[i].GetGValueAverage(_summation.Keys[c], _summation) < val)
                             {
                                 val = _data[i].GetGValueAverage(_summation.Keys[c], _summation);
-                                temp = _data[i];
+                                closest = _data[i];
                             }
                         }
                     }
                     // The TextureValue argument order differs from the item index order, so the
                     // indices follow the constructor's order, not 0 to 6.
-                    TextureValue temp2 = new TextureValue(temp.GetSMCValue(_summation.Keys[c], 5), temp.GetSMCValue(_summation.Keys[c], 6),
-                        temp.GetSMCValue(_summation.Keys[c], 0), temp.GetSMCValue(_summation.Keys[c], 1), temp.GetSMCValue(_summation.Keys[c], 4), temp.GetSMCValue(_summation.Keys[c], 3),
-                        temp.GetSMCValue(_summation.Keys[c], 2));
-                    temp2.EXRData = temp.Reading.Texture[_summation.Keys[c]].EXRData;
-                    tv.Add(_summation.Keys[c], temp2);
+                    TextureValue texture = new TextureValue(closest.GetSMCValue(_summation.Keys[c], 5), closest.GetSMCValue(_summation.Keys[c], 6),
+                        closest.GetSMCValue(_summation.Keys[c], 0), closest.GetSMCValue(_summation.Keys[c], 1), closest.GetSMCValue(_summation.Keys[c], 4), closest.GetSMCValue(_summation.Keys[c], 3),
+                        closest.GetSMCValue(_summation.Keys[c], 2));
+                    texture.EXRData = closest.Reading.Texture[_summation.Keys[c]].EXRData;
+                    tv.Add(_summation.Keys[c], texture);
                 }
                 retVal = tv;
             }
@@ -514,10 +514,10 @@ namespace LorlaVik
         /// </summary>
         public object CullBasedOnRange(ref bool tryAgain)
         {
-            List<int> out1 = new List<int>();
+            List<int> scores = new List<int>();
             for (int i = 0; i < _data.Count; i++)
             {
-                out1.Add(0);
+                scores.Add(0);
             }
 
             for (int angleIndex = 0; angleIndex < _summation.Count; angleIndex++)
@@ -530,21 +530,21 @@ namespace LorlaVik
                     // one.
                     if (Math.Abs(SortedValues.Keys[0] - SortedValues.Keys[1]) > cullAmt)
                     {
-                        out1[SortedValues.Values[0]]++;
+                        scores[SortedValues.Values[0]]++;
                     }
                     else if (Math.Abs(SortedValues.Keys[IncludedCount - 1] - SortedValues.Keys[IncludedCount - 2]) > cullAmt)
                     {
-                        out1[SortedValues.Values[IncludedCount - 1]]++;
+                        scores[SortedValues.Values[IncludedCount - 1]]++;
                     }
                     else if (IncludedCount > 2 && (Math.Abs(SortedValues.Keys[0] - SortedValues.Keys[2]) > cullAmt ||
                         Math.Abs(SortedValues.Keys[1] - SortedValues.Keys[2]) > cullAmt))
                     {
-                        out1[SortedValues.Values[0]]++;
+                        scores[SortedValues.Values[0]]++;
                     }
                     else if (IncludedCount > 2 && (Math.Abs(SortedValues.Keys[IncludedCount - 1] - SortedValues.Keys[IncludedCount - 3]) > cullAmt ||
                         Math.Abs(SortedValues.Keys[IncludedCount - 2] - SortedValues.Keys[IncludedCount - 3]) > cullAmt))
                     {
-                        out1[SortedValues.Values[IncludedCount - 1]]++;
+                        scores[SortedValues.Values[IncludedCount - 1]]++;
                     }
                 }
 
@@ -553,11 +553,11 @@ namespace LorlaVik
 
             
             int max = 0, maxInd = -1;
-            for (int i = 0; i < out1.Count; i++)
+            for (int i = 0; i < scores.Count; i++)
             {
-                if (out1[i] > max && _data[i].IsIncluded)
+                if (scores[i] > max && _data[i].IsIncluded)
                 {
-                    max = out1[i];
+                    max = scores[i];
                     maxInd = i;
                 }
             }

@@ -46,27 +46,27 @@ namespace LorlaVik
             }
             else
             {
-                TextureValue temp = _reading.Texture[angle];
+                TextureValue texture = _reading.Texture[angle];
                 // The index order here defines the texture item indices that SMCCalculator relies
                 // on. An unknown index falls back to directional coarseness.
                 switch (itemIndex)
                 {
                     case 0:
-                        return temp.DirectionalCoarseness;
+                        return texture.DirectionalCoarseness;
                     case 1:
-                        return temp.SparkleArea;
+                        return texture.SparkleArea;
                     case 2:
-                        return temp.SparkleDensity;
+                        return texture.SparkleDensity;
                     case 3:
-                        return temp.SparkleGrade;
+                        return texture.SparkleGrade;
                     case 4:
-                        return temp.SparkleIntensity;
+                        return texture.SparkleIntensity;
                     case 5:
-                        return temp.SimpleCoarseness;
+                        return texture.SimpleCoarseness;
                     case 6:
-                        return temp.BackgroundCoarseness;
+                        return texture.BackgroundCoarseness;
                     default:
-                        return temp.DirectionalCoarseness;
+                        return texture.DirectionalCoarseness;
                 }
             }
         }
