@@ -256,26 +256,26 @@ namespace LorlaVik
 
             // Primed copies are built as D65/10 degree Lab; only their a, b, C and H are used, so
             // the tag does not affect the result.
-            ColorCoordinate sarray = new ColorCoordinate(L, A * (1 + g), B, CoordinateType.LAB, IlluminantType.D65, ObserverType.TenDegrees);
-            ColorCoordinate barray = new ColorCoordinate(Sample.L, Sample.A * (1 + g), Sample.B, CoordinateType.LAB, IlluminantType.D65, ObserverType.TenDegrees);
+            ColorCoordinate referencePrime = new ColorCoordinate(L, A * (1 + g), B, CoordinateType.LAB, IlluminantType.D65, ObserverType.TenDegrees);
+            ColorCoordinate samplePrime = new ColorCoordinate(Sample.L, Sample.A * (1 + g), Sample.B, CoordinateType.LAB, IlluminantType.D65, ObserverType.TenDegrees);
 
-            double deltaCPrime = sarray.GetDeltaC(barray);
+            double deltaCPrime = referencePrime.GetDeltaC(samplePrime);
             // When hues are more than 180 degrees apart the mean is taken the other way round the
             // circle, for example 350 and 10 give 360, not 180. The result is not reduced to
             // 0..360.
-            double hBarPrime = Math.Abs(sarray.H - barray.H) > 180d ? (sarray.H + barray.H + 360d) / 2d : (sarray.H + barray.H) / 2d;
-            double cBarPrime = (sarray.C + barray.C) / 2d;
+            double hBarPrime = Math.Abs(referencePrime.H - samplePrime.H) > 180d ? (referencePrime.H + samplePrime.H + 360d) / 2d : (referencePrime.H + samplePrime.H) / 2d;
+            double cBarPrime = (referencePrime.C + samplePrime.C) / 2d;
 
             double deltaHPrime;
 
             // Hue difference is undefined when either colour has zero chroma, so it counts as 0.
-            if ((sarray.A == 0 && sarray.C == 0 && sarray.B == 0) || (barray.A == 0 && barray.C == 0 && barray.B == 0))
+            if ((referencePrime.A == 0 && referencePrime.C == 0 && referencePrime.B == 0) || (samplePrime.A == 0 && samplePrime.C == 0 && samplePrime.B == 0))
             {
                 deltaHPrime = 0d;
             }
             else
             {
-                deltaHPrime = sarray.GetDeltaH(barray);
+                deltaHPrime = referencePrime.GetDeltaH(samplePrime);
             }
 
             double sl = 1 + ((0.015d * Math.Pow((lBar - 50d), 2)) / Math.Sqrt(20d + Math.Pow(lBar - 50d, 2)));
@@ -509,11 +509,11 @@ namespace LorlaVik
 
         private double GetDIN6175ab(ColorCoordinate sample, double sl, double gl = 1, double ga = 1, double gb = 1)
         {
-            double L = GetDeltaL(sample) / (gl * sl);
+            double l = GetDeltaL(sample) / (gl * sl);
             double a = GetDeltaA(sample) / (ga * 0.7);
             double b = GetDeltaB(sample) / (gb * 0.7);
 
-            return Math.Sqrt(Math.Pow(L, 2) + Math.Pow(a, 2) + Math.Pow(b, 2));
+            return Math.Sqrt(Math.Pow(l, 2) + Math.Pow(a, 2) + Math.Pow(b, 2));
         }
 
         private double GetDIN6175ch(ColorCoordinate sample, double sl, int angle, double gl = 1, double gc = 1, double gh = 1)

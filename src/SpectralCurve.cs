@@ -152,9 +152,9 @@ namespace LorlaVik
             {
                 // Kubelka-Munk from K/S: R = 1 + K/S - sqrt((K/S)^2 + 2K/S). K/S = 0 gives R = 1.
                 // A negative root argument also gives 1. S = 0 gives an infinite or NaN ratio.
-                double temp = K[i] / S[i];
-                double three = temp * (temp + 2);
-                _reflectanceInternal[i] = (three) < 0 ? 1 : 1 + temp - Math.Sqrt(three);
+                double ratio = K[i] / S[i];
+                double rootArgument = ratio * (ratio + 2);
+                _reflectanceInternal[i] = rootArgument < 0 ? 1 : 1 + ratio - Math.Sqrt(rootArgument);
             }
 
             for (int i = 0; i <= _reflectanceInternal.Length - 1; i++)
