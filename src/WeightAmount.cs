@@ -285,11 +285,7 @@ namespace LorlaVik
         /// </summary>
         public bool IsWeightLessThanMinimumMeasureable(int decimalPlacesOfPrecision = 5)
         {
-            WeightAmount weightAmount = To(WeightUnit.Parts);
-            var tempDecimal = weightAmount.Amount;
-            weightAmount = Constants.MINIMUM_MEASURABLE_COMPONENT;
-            weightAmount = weightAmount.To(WeightUnit.Parts);
-            var diff = tempDecimal - weightAmount.Amount;
+            var diff = To(WeightUnit.Parts).Amount - Constants.MINIMUM_MEASURABLE_COMPONENT.To(WeightUnit.Parts).Amount;
             // Negative threshold, so values equal to the minimum, or just under it by rounding
             // noise, are not reported as too small.
             var maximumDifference = -Convert.ToDecimal(Math.Pow(10, -decimalPlacesOfPrecision - 1));
